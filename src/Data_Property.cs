@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members, so an instance carries no state.
+/// </summary>
+public class Data_Property
+{
+}
