@@ -80,7 +80,7 @@ public class PlayerPrefsManager
 	{
 		get
 		{
-			return 2123456789;
+			return GetLong("GoldLong");
 		}
 
 		set

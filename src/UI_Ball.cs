@@ -168,7 +168,7 @@ public class UI_Ball : UI_Popup
 	private void OnGolfClicked (GameObject button)
 	{
 		//如果当前界面为锁定状态,不接受currency按钮响应
-		if (isForceLockState || GameController.gameState != GameDefine.ENUM_GAMESTATE.PLAYER_SWING) {
+		if (isForceLockState || GameController.gameState != GameController.GameState.Swing) {
 			return;
 		}
 		// A manual toggle cancels any pending auto-close.
