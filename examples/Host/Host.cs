@@ -53,7 +53,7 @@ public static class Host
 
 	/// <summary>
 	/// One line on the scene, then each widget that is active, enabled, not transparent and on the
-	/// screen: its name with its label text, sprite name or value.
+	/// screen, with some text if a label: its name with its label text, sprite name or value.
 	/// </summary>
 	public static string Screen ()
 	{
@@ -63,7 +63,7 @@ public static class Host
 			ActiveChild ("Ball/Ball_Parent"), ActiveChild ("Player"), CameraController.GetCamController ().CurView);
 		foreach (GameObject go in EngineLoop.Objects) {
 			UIWidget widget = go.GetComponent<UIWidget> ();
-			if (widget == null || !widget.enabled || widget.alpha <= 0f || !go.activeInHierarchy)
+			if (widget == null || !widget.enabled || widget.alpha <= 0f || !go.activeInHierarchy || (widget is UILabel && ((UILabel)widget).text == ""))
 				continue;
 			Vector3 pos = go.transform.position;
 			if (Math.Abs (pos.x) > SCREEN_HALF_WIDTH || Math.Abs (pos.y) > SCREEN_HALF_HEIGHT)
