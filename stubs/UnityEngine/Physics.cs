@@ -101,6 +101,7 @@ namespace UnityEngine
 				force = Vector3.zero;
 				return;
 			}
+			Vector3 start = position;
 			Vector3 v = velocity + force * (dt / mass);
 			if (useGravity)
 				v = v + gravity * dt;
@@ -117,7 +118,8 @@ namespace UnityEngine
 				}
 			}
 			float extent = shape == null ? 0f : shape.Extent;
-			bool touchingNow = shape != null && p.y - extent <= 0.01f;
+			// The plane is met from above only; a body already under it goes on falling.
+			bool touchingNow = shape != null && start.y - extent >= -0.01f && p.y - extent <= 0.01f;
 			if (touchingNow && p.y - extent < 0f && v.y < 0f) {
 				float bounce = shape.sharedMaterial == null ? 0f : shape.sharedMaterial.bounciness;
 				p.y = extent;
