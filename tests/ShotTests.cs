@@ -27,7 +27,7 @@ public class ShotTests
 	}
 
 	/// <summary>Launches, then puts the ball at rest at pos.</summary>
-	static void LaunchAndPlace (Vector3 pos, Vector3 velocity, bool fresh = true)
+	public static void LaunchAndPlace (Vector3 pos, Vector3 velocity, bool fresh = true)
 	{
 		if (fresh)
 			Scene.StartFresh ();
