@@ -5,9 +5,11 @@ public class BallPanelTests
 {
 	static UI_Ball Panel { get { return MonoSingleton<UIManager>.Instance.ui_Ball; } }
 
-	public static string ActiveModel ()
+	/// <summary>The active children of models, by default the ball's Ball_Parent.</summary>
+	public static string ActiveModel (Transform models = null)
 	{
-		Transform models = MonoSingleton<GameController>.Instance.ball.transform.Find ("Ball_Parent");
+		if (models == null)
+			models = MonoSingleton<GameController>.Instance.ball.transform.Find ("Ball_Parent");
 		string name = null;
 		for (int i = 0; i < models.childCount; i++)
 			if (models.GetChild (i).gameObject.activeSelf)
