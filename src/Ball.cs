@@ -166,13 +166,13 @@ public class Ball : MonoBehaviour {
     void OnCollisionEnter(Collision collision)
     {
         // The impact sound plays only on the first contact after being airborne. Its volume scales
-        // with vertical speed: 0.5 per unit, reaching full volume (1.0) at 5 or more.
+        // with vertical speed: 0.2 per unit, reaching full volume (1.0) at 5 or more.
         if (!hasCollisionOthers)
         {
             if (Mathf.Abs(ballRigid.velocity.y) >= 5.0f)
                 MonoSingleton<SoundManager>.Instance.PlayUpspringEffect(1.0f);
             else
-                MonoSingleton<SoundManager>.Instance.PlayUpspringEffect(Mathf.Abs(ballRigid.velocity.y) * .5f);
+                MonoSingleton<SoundManager>.Instance.PlayUpspringEffect(Mathf.Abs(ballRigid.velocity.y) * .2f);
         }
 
         hasCollisionOthers = true;
@@ -704,9 +704,9 @@ public class Ball : MonoBehaviour {
             bounceForce = bounceForce * JumpStrength[gameController.RemainBounceTimes] * upgradePower * 2.9f;
 
             ballRigid.AddForce(bounceForce);
-            if (collision != null)
+            // A collision that ends carries no contact points, so it shows no bounce effect.
+            if (collision != null && collision.contacts.Length > 0)
             {
-                // This reads contacts[0], which requires at least one contact point.
                 MonoSingleton<FxManager>.Instance.ShowBounce(collision.contacts[0].point, collision.contacts[0].normal);
             }
             FXElastTrail();
@@ -967,6 +967,7 @@ public class Ball : MonoBehaviour {
         }
 
         willCollisionCars = willCollision;
+        startCollisionFrame = 0;
     }
     
     private void InitCarTrigger()
@@ -1010,8 +1011,7 @@ public class Ball : MonoBehaviour {
             if (ballRigid.velocity.sqrMagnitude < COLLISION_START_SPEED_SQR)
             {
                 // The outer check already guarantees this branch, so the count only grows. It
-                // resets only through stopDragTimer or layer changes, so slow frames add up over
-                // the flight.
+                // resets with each layer change, so slow frames add up over one flight.
                 if (ballRigid.velocity.sqrMagnitude < COLLISION_START_SPEED_SQR)
                     startCollisionFrame++;
                 else

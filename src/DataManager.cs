@@ -33,6 +33,7 @@ public class DataManager
 		mMissionDataDic = DataReader.LoadTable<string, MissionData>("MissionData", "ID");  
 		mCharacterDataDic = DataReader.LoadTable<string, CharacterData>("CharacterData", "ID");   
         mBallDataDic = DataReader.LoadTable<string, BallData>("BallData", "ID");   
+		initDoneFlag = true;
     }
 
 	private static void ClearAllList () {

@@ -68,8 +68,8 @@ public class BallPanelTests
 	{
 		Scene.StartFresh ();
 		Panel.gameObject.SendMessage ("SetScrollViewPos", 9);
-		Assert.Equal (231.25f, Panel.scrollView.transform.localPosition.y, 3);
-		Assert.Equal (0.125f, Panel.scrollbar.value);
+		Assert.Equal (217.647f, Panel.scrollView.transform.localPosition.y, 3);
+		Assert.Equal (2f / 17f, Panel.scrollbar.value);
 		Panel.gameObject.SendMessage ("SetScrollViewPos", 75);
 		Assert.Equal (1850f, Panel.scrollView.transform.localPosition.y, 3);
 

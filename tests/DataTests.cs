@@ -8,6 +8,7 @@ public class DataTests
 	public void InitDataLoadsTheThreeTables ()
 	{
 		DataManager.InitData ();
+		Assert.True (DataManager.DataInitFinishFlag);
 		Assert.Equal ("Ball_70", DataManager.GetBallDataById ("70").Name);
 		Assert.Equal ("8", DataManager.GetCharacterDataById ("8").ID);
 		Assert.NotNull (DataManager.GetMissionDataById ("1"));

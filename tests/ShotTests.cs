@@ -95,6 +95,15 @@ public class ShotTests
 		Scene.Tap ("Swing");
 		Assert.False (game.willBounceWhileCollision);
 		Assert.Equal (GameController.GameState.Run, GameController.gameState);
+
+		// A tap that is still pending when the ball leaves the ground bounces it there.
+		LaunchAndPlace (new Vector3 (0f, 0.2f, 50f), new Vector3 (0f, 0f, 20f));
+		game = MonoSingleton<GameController>.Instance;
+		EngineLoop.Frame ();
+		TheBall.ballRigid.velocity = new Vector3 (0f, 8f, 20f);
+		Scene.Tap ("Swing");
+		Assert.False (game.willBounceWhileCollision);
+		Assert.Equal (2, game.RemainBounceTimes);
 	}
 
 	[Fact]

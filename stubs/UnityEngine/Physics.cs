@@ -144,7 +144,8 @@ namespace UnityEngine
 				ContactPoint contact = new ContactPoint ();
 				contact.point = new Vector3 (p.x, 0f, p.z);
 				contact.normal = Vector3.up;
-				hit.contacts = new ContactPoint[] { contact };
+				// As in Unity, a collision that ends carries no contact points.
+				hit.contacts = touchingNow ? new ContactPoint[] { contact } : new ContactPoint[0];
 				string message = !touching ? "OnCollisionEnter" : (touchingNow ? "OnCollisionStay" : "OnCollisionExit");
 				touching = touchingNow;
 				gameObject.SendMessage (message, hit);
