@@ -177,9 +177,9 @@ public class Ball : MonoBehaviour {
 
         hasCollisionOthers = true;
 
-        if (!collisionNames.Contains(collision.collider))
+        if (!collisionColliders.Contains(collision.collider))
         {
-            collisionNames.Add(collision.collider);
+            collisionColliders.Add(collision.collider);
         }
 
         // On bouncy materials, slow contacts (x and z under 5, signed, so any negative value
@@ -201,15 +201,15 @@ public class Ball : MonoBehaviour {
     {
         // The loop continues after RemoveAt, so the element that shifts into slot i is skipped.
         // hasCollisionOthers clears only once no colliders remain tracked.
-        for (int i = 0; i < collisionNames.Count; i++)
+        for (int i = 0; i < collisionColliders.Count; i++)
         {
-            if (collisionNames[i] == collision.collider)
+            if (collisionColliders[i] == collision.collider)
             {
-                collisionNames.RemoveAt(i);
+                collisionColliders.RemoveAt(i);
             }
         }
 
-        if (collisionNames.Count == 0)
+        if (collisionColliders.Count == 0)
         {
             hasCollisionOthers = false;
         }
@@ -224,7 +224,7 @@ public class Ball : MonoBehaviour {
         ClickBounce(collision);
     }
     
-    private List<Collider> collisionNames = new List<Collider>();
+    private List<Collider> collisionColliders = new List<Collider>();
     
     private void Init()
     {

@@ -62,14 +62,14 @@ public class UI_Character : UI_Popup
 	void RegisterEvent ()
 	{
 		var listener = UIEventListener.Get (backBtn.parent.gameObject);
-		listener.RegisterButtonMethod (OnGolfClicked, UIManager.UIType.Character, true);
+		listener.RegisterButtonMethod (OnCharacterClicked, UIManager.UIType.Character, true);
 		//ui界面缩放
 		listener.isNormalScale = true;
 
-		UIEventListener.Get (BigbackButton).RegisterButtonMethod (OnGolfClicked, UIManager.UIType.Character, false);
+		UIEventListener.Get (BigbackButton).RegisterButtonMethod (OnCharacterClicked, UIManager.UIType.Character, false);
 
 		listener = UIEventListener.Get (CharacterBtn.parent.gameObject);
-		listener.RegisterButtonMethod (OnGolfClicked, UIManager.UIType.Character, true);
+		listener.RegisterButtonMethod (OnCharacterClicked, UIManager.UIType.Character, true);
 		listener.isNormalScale = true;
 
 		popup_anima.SetOnFinished (CloseGrid);
@@ -85,12 +85,12 @@ public class UI_Character : UI_Popup
 		characterDataList = DataManager.GetCharacterDataList ();
 		//物品数量矫正
 
-		int curfla = characterDataList.Count - ItemList.Count;
+		int missingItemCount = characterDataList.Count - ItemList.Count;
 		// ItemList[0] must already exist as the template, and clones are only ever added. For
 		// example, 5 data entries and 2 items add 3 clones named Item02, Item03 and Item04.
-		if (curfla > 0) {
+		if (missingItemCount > 0) {
 			//需要补充的物品
-			for (int i = 0; i < curfla; i++) {
+			for (int i = 0; i < missingItemCount; i++) {
 				//克隆一个物品
 				GameObject tmpChaObj = Instantiate (ItemList [0].gameObject)as GameObject;
 				CharacterItem tmpCharacterM = tmpChaObj.GetComponent<CharacterItem> ();
@@ -115,7 +115,7 @@ public class UI_Character : UI_Popup
 	/// Toggles the popup by its own shown flag; the back button and both character buttons all land
 	/// here.
 	/// </summary>
-	public void OnGolfClicked (GameObject button)
+	public void OnCharacterClicked (GameObject button)
 	{
 		if (isShowPopup) {
 			PopupHide (button);
@@ -205,10 +205,10 @@ public class UI_Character : UI_Popup
 		//characterDataList改变
 		characterDataList = DataManager.GetCharacterDataList ();
 		//人物数据与item数量的差值
-		int curfla = characterDataList.Count - ItemList.Count;
-		if (curfla > 0) {
+		int missingItemCount = characterDataList.Count - ItemList.Count;
+		if (missingItemCount > 0) {
 			//向list补充克隆item
-			for (int i = 0; i < curfla; i++) {
+			for (int i = 0; i < missingItemCount; i++) {
 				GameObject tmpChaObj = Instantiate (ItemList [0].gameObject)as GameObject;
 				CharacterItem tmpCharacterM = tmpChaObj.GetComponent<CharacterItem> ();
 				tmpChaObj.name = string.Format ("Item{0:D2}", ItemList.Count);
