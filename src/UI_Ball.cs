@@ -253,10 +253,10 @@ public class UI_Ball : UI_Popup
 			ID = BallCount;
 		}
 		//每行4个按钮
-		int rowIndex = (ID - 1) / 4;
+		int rowIndex = (ID - 1) / COUNT_EACH_LINE;
 		// Rows hold four buttons. With 70 buttons, maxRowIndex is (70-1)/4 = 17, so ball 9 lies in
 		// row (9-1)/4 = 2 and maps to 1850*2/17 = 217.65.
-		int maxRowIndex = (golfCounts - 1) / 4;
+		int maxRowIndex = (golfCounts - 1) / COUNT_EACH_LINE;
 		//上部偏移量
 		float deltaY = Mathf.Lerp (SCROLL_VIEW_MIN_Y, SCROLL_VIEW_MAX_Y, (float)rowIndex / maxRowIndex) - scrollView.transform.localPosition.y;
 		// MoveRelative takes an offset, which is why deltaY subtracts the current local Y.

@@ -81,7 +81,7 @@ public class UI_DistanceSlider : UI_Normal
 			UnityVersionUtil.SetActiveRecursive (recordThumbParent.gameObject, true);
 		}
 		//记录滑动条的值等于最好记录/解锁距离
-		recordSlider.value = (float)recordDistance / (float)sliderMaxValue;
+		recordSlider.value = (float)recordDistance / sliderMaxValue;
 		//记录滑动条顶部的记录Label
 		recordLabel.text = recordDistance.ToString () + "m";
 		//记录标记不透明
@@ -94,7 +94,7 @@ public class UI_DistanceSlider : UI_Normal
 	private void SetCurSlider (float distance)
 	{
 		//设置滑动条的当前值
-		curDistanceSlider.value = (float)distance / (float)sliderMaxValue;
+		curDistanceSlider.value = distance / sliderMaxValue;
 
 		//当前滑动条接近终点
 		if (curDistanceSlider.value > 0.98f) {
